@@ -1,4 +1,5 @@
 using APP;
+using App.Helper;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -24,6 +25,7 @@ namespace sf1
         // This method gets called by the runtime. Use this method to add services to the container.
         public void ConfigureServices(IServiceCollection services)
         {
+            HttpClientHelper.ServiceUrl = Configuration["ServiceUrl"];
             services.AddDistributedMemoryCache();
             services.AddControllersWithViews();
             services.AddDistributedMemoryCache();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 using App.Models;
-using Syncfusion.EJ2.Navigations;
 using System;
 using Microsoft.AspNetCore.Http;
 

@@ -1,0 +1,7 @@
+namespace App.Models
+{
+    public class ErrorViewModel
+    {
+        public string RequestId { get; set; }
+    }
+}
