@@ -56,10 +56,11 @@ namespace Syncfusion.EJ2.Base
             dataSource.Cast<object>().Where(item => searchFilters.All(search =>
                 search.Fields.Any(field => Compare(Value(item, field), search.Operator, search.Key, search.IgnoreCase)))).ToList();
 
+        // The grid lists the sorts from the last one added to the first, which sorts first.
         public IEnumerable PerformSorting(IEnumerable dataSource, List<Sort> sorted)
         {
             IOrderedEnumerable<object> items = null;
-            foreach (Sort sort in sorted)
+            foreach (Sort sort in Enumerable.Reverse(sorted))
             {
                 Func<object, object> key = item => Value(item, sort.Name);
                 bool descending = sort.Direction == "descending";
@@ -93,14 +94,17 @@ namespace Syncfusion.EJ2.Base
             string text = Convert.ToString(actual, CultureInfo.InvariantCulture) ?? "";
             string key = Convert.ToString(expected, CultureInfo.InvariantCulture) ?? "";
             StringComparison comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
-            int order = actual is IComparable comparable && !(actual is string) && expected != null
-                ? comparable.CompareTo(Convert.ChangeType(expected, actual.GetType(), CultureInfo.InvariantCulture))
-                : string.Compare(text, key, comparison);
             switch (op)
             {
                 case "contains": return text.Contains(key, comparison);
                 case "startswith": return text.StartsWith(key, comparison);
                 case "endswith": return text.EndsWith(key, comparison);
+            }
+            int order = actual is IComparable comparable && !(actual is string) && expected != null
+                ? comparable.CompareTo(Convert.ChangeType(expected, actual.GetType(), CultureInfo.InvariantCulture))
+                : string.Compare(text, key, comparison);
+            switch (op)
+            {
                 case "notequal": return order != 0;
                 case "greaterthan": return order > 0;
                 case "greaterthanorequal": return order >= 0;
