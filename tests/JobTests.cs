@@ -30,7 +30,7 @@ public class Site : IDisposable
         App = new WebApplicationFactory<sf1.Program>().WithWebHostBuilder(builder => builder.ConfigureAppConfiguration((_, config) =>
         {
             Directory.SetCurrentDirectory(Folder); // after the content root is found, before Startup copies
-            config.AddInMemoryCollection(new Dictionary<string, string?> { ["ServiceUrl"] = url + "/api/" });
+            config.AddInMemoryCollection(new Dictionary<string, string> { ["ServiceUrl"] = url + "/api/" });
         }));
     }
 
