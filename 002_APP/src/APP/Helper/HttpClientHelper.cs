@@ -35,10 +35,9 @@ namespace App.Helper
                 Results.resultstatuscode = response.StatusCode.ToString();
                 Results.daten = response.Content.ReadAsStringAsync().Result;
             }
-            catch (HttpRequestException e)
+            catch (HttpRequestException)
             {
                 Results.resultstatus = false;
-                Results.resultstatuscode = e.Message;
             }
         }
     }
