@@ -45,12 +45,13 @@ public class JobTests(Site site) : IClassFixture<Site>
 {
     readonly HttpClient client = site.App.CreateClient();
 
-    async Task<string> Post(string url, string json) =>
-        await (await client.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+    async Task<string> Post(string url, HttpContent content) =>
+        await (await client.PostAsync(url, content)).Content.ReadAsStringAsync();
 
-    async Task<string> Login(string userName, string password) =>
-        await (await client.PostAsync("/Login/Login", new FormUrlEncodedContent(new Dictionary<string, string>
-            { ["UserName"] = userName, ["Password"] = password }))).Content.ReadAsStringAsync();
+    Task<string> Post(string url, string json) => Post(url, new StringContent(json, Encoding.UTF8, "application/json"));
+
+    Task<string> Login(string userName, string password) =>
+        Post("/Login/Login", new FormUrlEncodedContent(new Dictionary<string, string> { ["UserName"] = userName, ["Password"] = password }));
 
     async Task<JsonArray> UsersNamed(string username) =>
         JsonNode.Parse(await Post("/User/UrlDatasource", $$"""{"requiresCounts":true,"where":[{"field":"username","operator":"equal","value":"{{username}}"}]}"""))!["result"]!.AsArray();
