@@ -59,13 +59,14 @@ namespace Syncfusion.EJ2.Base
         // The grid lists the sorts from the last one added to the first, which sorts first.
         public IEnumerable PerformSorting(IEnumerable dataSource, List<Sort> sorted)
         {
+            IEnumerable<object> source = dataSource.Cast<object>();
             IOrderedEnumerable<object> items = null;
             foreach (Sort sort in Enumerable.Reverse(sorted))
             {
                 Func<object, object> key = item => Value(item, sort.Name);
                 bool descending = sort.Direction == "descending";
                 items = items == null
-                    ? (descending ? dataSource.Cast<object>().OrderByDescending(key) : dataSource.Cast<object>().OrderBy(key))
+                    ? (descending ? source.OrderByDescending(key) : source.OrderBy(key))
                     : (descending ? items.ThenByDescending(key) : items.ThenBy(key));
             }
             return items.ToList();
