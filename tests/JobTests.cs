@@ -105,8 +105,10 @@ public class JobTests(Site site) : IClassFixture<Site>
     }
 
     [Fact]
-    public async Task DataRequestSearchesFiltersSortsAndPages()
+    public async Task DataRequestSearchesFiltersSortsAndPagesAfterLoginOnly()
     {
+        Assert.Equal(HttpStatusCode.Unauthorized, (await client.PostAsync("/User/UrlDatasource", new StringContent("{}", Encoding.UTF8, "application/json"))).StatusCode);
+        await Login("anna", "geheim");
         // bwpm.ch: admin, anna, carla, daniel; carla is not active, admin has ID 1; the last sort
         // sorts first: passwort daniel before geheim (anna).
         JsonNode answer = JsonNode.Parse(await Post("/User/UrlDatasource", """
@@ -125,8 +127,13 @@ public class JobTests(Site site) : IClassFixture<Site>
     }
 
     [Fact]
-    public async Task InsertUpdateAndRemoveChangeTheServiceUsers()
+    public async Task InsertUpdateAndRemoveChangeTheServiceUsersAfterLoginOnly()
     {
+        foreach (string action in new[] { "Insert", "Update", "Remove" })
+            await Post("/User/" + action, """{"value":{"ID":1,"username":"emil"},"key":1,"action":"remove"}""");
+        await Login("anna", "geheim");
+        Assert.Empty(await UsersNamed("emil"));
+        Assert.Single(await UsersNamed("admin"));
         await Post("/User/Insert", """{"value":{"ID":0,"username":"emil","email":"emil@test.ch"},"action":"insert"}""");
         int id = (int)(await UsersNamed("emil")).Single()!["ID"]!;
         await Post("/User/Update", $$"""{"value":{"ID":{{id}},"username":"emil","email":"emil@neu.ch"},"action":"update","key":{{id}}}""");

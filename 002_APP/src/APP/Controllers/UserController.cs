@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using App.Helper;
 using BWPMModels;
@@ -22,13 +23,18 @@ namespace App.Controllers
         [HttpPost]
         public IActionResult UrlDatasource([FromBody] DataManagerRequest dm)
         {
+            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            {
+                return Unauthorized();
+            }
+
             HttpClientHelper httpClientHelper = new HttpClientHelper();
 
             httpClientHelper.CallService("user", "", "GET");
 
             if (!httpClientHelper.Results.resultstatus)
             {
-                return View();
+                return StatusCode(502);
             }
 
             List<BWPMModels.User> DataSource;
@@ -72,6 +78,10 @@ namespace App.Controllers
         //Update the records
         public Microsoft.AspNetCore.Mvc.ActionResult Update([FromBody] ICRUDModel<BWPMModels.User> value)
         {
+            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            {
+                return Unauthorized();
+            }
 
             HttpClientHelper httpClientHelper = new HttpClientHelper();
 
@@ -86,7 +96,7 @@ namespace App.Controllers
 
             if (httpClientHelper.Results.resultstatuscode != "OK")
             {
-                return View();
+                return StatusCode(502);
             }
  
             return Json(value.value);
@@ -95,6 +105,10 @@ namespace App.Controllers
         //Create new record
         public Microsoft.AspNetCore.Mvc.ActionResult Insert([FromBody] ICRUDModel<BWPMModels.User> value)
         {
+            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            {
+                return Unauthorized();
+            }
 
             HttpClientHelper httpClientHelper = new HttpClientHelper();
 
@@ -109,7 +123,7 @@ namespace App.Controllers
 
             if (httpClientHelper.Results.resultstatuscode != "OK")
             {
-                return View();
+                return StatusCode(502);
             }
 
             return Json(value.value);
@@ -119,6 +133,11 @@ namespace App.Controllers
         //Delete records
         public Microsoft.AspNetCore.Mvc.ActionResult Remove([FromBody] CRUDModel<BWPMModels.User> value)
         {
+            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            {
+                return Unauthorized();
+            }
+
             HttpClientHelper httpClientHelper = new HttpClientHelper();
 
             httpClientHelper.CallService("user",
@@ -127,7 +146,7 @@ namespace App.Controllers
 
             if (httpClientHelper.Results.resultstatuscode != "OK")
             {
-                return View();
+                return StatusCode(502);
             }
             return Json(value);
         }
