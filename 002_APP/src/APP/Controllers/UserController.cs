@@ -15,6 +15,9 @@ namespace App.Controllers
 {
     public class UserController : Controller
     {
+        // Set by LoginController once the service has accepted the user name and password.
+        private bool LoggedIn => HttpContext.Session.GetString("LoggedIn") == "True";
+
         public IActionResult Index()
         {
             return View();
@@ -23,7 +26,7 @@ namespace App.Controllers
         [HttpPost]
         public IActionResult UrlDatasource([FromBody] DataManagerRequest dm)
         {
-            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            if (!LoggedIn)
             {
                 return Unauthorized();
             }
@@ -78,7 +81,7 @@ namespace App.Controllers
         //Update the records
         public Microsoft.AspNetCore.Mvc.ActionResult Update([FromBody] ICRUDModel<BWPMModels.User> value)
         {
-            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            if (!LoggedIn)
             {
                 return Unauthorized();
             }
@@ -105,7 +108,7 @@ namespace App.Controllers
         //Create new record
         public Microsoft.AspNetCore.Mvc.ActionResult Insert([FromBody] ICRUDModel<BWPMModels.User> value)
         {
-            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            if (!LoggedIn)
             {
                 return Unauthorized();
             }
@@ -133,7 +136,7 @@ namespace App.Controllers
         //Delete records
         public Microsoft.AspNetCore.Mvc.ActionResult Remove([FromBody] CRUDModel<BWPMModels.User> value)
         {
-            if (HttpContext.Session.GetString("LoggedIn") != "True")
+            if (!LoggedIn)
             {
                 return Unauthorized();
             }
