@@ -46,11 +46,9 @@ namespace APP.ViewComponents
 
             }
           
-            var model = menuItems;
-
             this.ViewBag.menuitems = menuItems;
 
-            return await Task.FromResult((IViewComponentResult)View("MenuItems", model));      
+            return await Task.FromResult(View("MenuItems", menuItems));      
         }
     }
 }
