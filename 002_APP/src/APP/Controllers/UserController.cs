@@ -46,7 +46,7 @@ namespace App.Controllers
 
             this.ViewBag.DataSource = DataSource;
 
-            IEnumerable DataSource1 = DataSource; ;
+            IEnumerable DataSource1 = DataSource;
 
             DataOperations operation = new DataOperations();
 
@@ -88,9 +88,7 @@ namespace App.Controllers
 
             HttpClientHelper httpClientHelper = new HttpClientHelper();
 
-            BWPMModels.User user = new BWPMModels.User();
-
-            user = value.value;
+            BWPMModels.User user = value.value;
 
             httpClientHelper.CallService("user",
                                          user.ID.ToString(),
@@ -115,9 +113,7 @@ namespace App.Controllers
 
             HttpClientHelper httpClientHelper = new HttpClientHelper();
 
-            BWPMModels.User user = new BWPMModels.User();
-
-            user = value.value;
+            BWPMModels.User user = value.value;
 
             httpClientHelper.CallService("user",
                                          "",
